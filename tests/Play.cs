@@ -38,11 +38,9 @@ public static class Play {
 	public static GameScene Game() {
 		var scene = Load();
 		scene.Run("SceneManager.LoadSceneFromMenu");
-		scene.Run("wait 1");
+		scene.Run("wait 0.3");
 		return scene;
 	}
-
-	public static string Log => string.Join("\n", PlayerLoop.log);
 
 	public static bool Aimed(GameScene scene, out RaycastHit hit) {
 		var next = (SceneManager.currentWheel + 1) % 3;
@@ -53,16 +51,17 @@ public static class Play {
 
 	// Waits, frame by frame, until a tap would hit the next wheel (perfectly or not), or miss it;
 	// then taps and waits for the flight to end.
-	public static void Shoot(GameScene scene, bool hit, bool? perfect = null) {
+	public static string Shoot(GameScene scene, bool hit, bool? perfect = null) {
+		// Long enough for the slowest wheel to bring the character round to any aim.
+		scene.sceneManager.countDownTime = 10;
 		for (int frame = 0; frame < 600; frame++) {
 			if (CharacterManager.state == "CanFire" && frame > 1 && Aimed(scene, out var point) == hit && (perfect == null || Perfect(scene, point) == perfect)) {
-				scene.Run("tap");
-				scene.Run("wait 0.6");
-				return;
+				return scene.Run("tap") + scene.Run("wait 0.6");
 			}
 			PlayerLoop.Step();
 		}
-		Assert.Fail("no aim found");
+		Assert.Fail("no aim found ");
+		return null;
 	}
 
 	static bool Perfect(GameScene scene, RaycastHit hit) {
