@@ -312,6 +312,9 @@ public class GameScene {
 		foreach (var text in PlayerLoop.objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Text>()).Where(x => x != null)) {
 			view.Append("  ").Append(text.name).Append(": ").Append(text.text.Replace("\n", " / ")).Append('\n');
 		}
+		foreach (var scroll in PlayerLoop.objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<ScrollRect>()).Where(x => x != null)) {
+			view.Append("  ").Append(scroll.name).Append(" scrolled to ").Append(scroll.normalizedPosition).Append('\n');
+		}
 		if (sceneManager.root.gameObject.activeInHierarchy) {
 			view.Append("  character ").Append(character.transform.position).Append(' ').Append(CharacterManager.state);
 			foreach (var wheel in sceneManager.wheels) {

@@ -92,6 +92,7 @@ public class CharacterManager : MonoBehaviour {
     public void Die(){
 		SetFree ();
 		state = "Die";
+		OptimizedMissionManager.state = "GameOver";
 		sceneManager.ExplodeFX ();
         soundManager.PlayBoomSound();
         ProcessGameOver();
@@ -114,6 +115,7 @@ public class CharacterManager : MonoBehaviour {
             {
                 adsManager.StartCoroutine("ShowInterstitial");
             }
+            SceneManager.timer = 0f;
             SceneManager.gameState = "LoadGameOver";
         }
     }
