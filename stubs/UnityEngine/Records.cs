@@ -67,6 +67,9 @@ namespace UnityEngine {
 		public Texture GetTexture(string name) => textures.TryGetValue(name, out var texture) ? texture : null;
 
 		public void SetTexture(string name, Texture texture) {
+			if (GetTexture(name) != texture) {
+				Debug.Log(this.name + " shows " + texture);
+			}
 			textures[name] = texture;
 		}
 
