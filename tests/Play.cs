@@ -16,14 +16,14 @@ public static class Play {
 		.SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
 		.Where(f => !f.IsLiteral && !f.IsInitOnly).Select(f => (f, f.GetValue(null))).ToList();
 
-	public static string prefs;
+	static readonly string prefs = Path.Combine(Path.GetTempPath(), "game-tests-prefs.txt");
 
 	public static GameScene Load(bool fresh = true) {
 		foreach (var (field, value) in statics) {
 			field.SetValue(null, value);
 		}
 		if (fresh) {
-			prefs = Path.GetTempFileName();
+			File.Delete(prefs);
 		}
 		Balance(0);
 		return GameScene.Load(prefs);
