@@ -45,7 +45,7 @@ public static class Play {
 	public static bool Aimed(GameScene scene, out RaycastHit hit) {
 		var next = (SceneManager.currentWheel + 1) % 3;
 		var position = scene.character.transform.position;
-		var ray = new Ray(position, position - SceneManager.lastCharacterPos);
+		var ray = new Ray { origin = position, direction = position - SceneManager.lastCharacterPos };
 		return scene.sceneManager.wheelColliders[next].Raycast(ray, out hit, 15f);
 	}
 

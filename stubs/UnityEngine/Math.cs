@@ -33,7 +33,6 @@ namespace UnityEngine {
 		}
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
-		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
 		public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
 		public static Vector3 operator *(float d, Vector3 a) => a * d;
 		public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
@@ -114,14 +113,12 @@ namespace UnityEngine {
 	public struct Ray {
 		public Vector3 origin;
 		Vector3 dir;
-		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; dir = direction.normalized; }
 		public Vector3 direction { get => dir; set => dir = value.normalized; }
 		public Vector3 GetPoint(float distance) => origin + dir * distance;
 	}
 
 	public struct RaycastHit {
 		public Vector3 point;
-		public float distance;
 	}
 
 	public static class Mathf {

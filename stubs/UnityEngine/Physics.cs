@@ -7,7 +7,7 @@ namespace UnityEngine {
 	public class Collider : Component {
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) {
 			float t = Enter(ray);
-			hitInfo = new RaycastHit { point = ray.GetPoint(t), distance = t };
+			hitInfo = new RaycastHit { point = ray.GetPoint(t) };
 			return t >= 0 && t <= maxDistance;
 		}
 
