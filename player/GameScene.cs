@@ -2,7 +2,6 @@
 // with plain values and blank placeholder art. Run(line) plays one typed line and returns what a
 // player would see.
 using System;
-using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
@@ -269,12 +268,16 @@ public class GameScene {
 	}
 
 	// A button's OnClick: the public method on the named object's script, with the click sound.
-	public void Press(string objectName, string method) {
-		var target = PlayerLoop.objects.First(o => o.name == objectName).GetComponents<MonoBehaviour>()
-			.First(c => c.GetType().GetMethod(method, Type.EmptyTypes) != null);
+	bool Press(string objectName, string method) {
+		var target = PlayerLoop.objects.FirstOrDefault(o => o.name == objectName)?.GetComponents<MonoBehaviour>()
+			.FirstOrDefault(c => c.GetType().GetMethod(method, Type.EmptyTypes) != null);
+		if (target == null) {
+			return false;
+		}
 		soundManager.PlayClickSound();
 		target.GetType().GetMethod(method, Type.EmptyTypes).Invoke(target, BindingFlags.DoNotWrapExceptions, null, null, null);
 		PlayerLoop.Step();
+		return true;
 	}
 
 	public string Run(string line) {
@@ -292,11 +295,9 @@ public class GameScene {
 			Advertisement.viewerResult = result;
 		} else if (words.Length == 1 && line.Contains('.')) {
 			var parts = line.Trim().Split('.');
-			var obj = PlayerLoop.objects.FirstOrDefault(o => o.name == parts[0]);
-			if (obj == null || !obj.GetComponents<MonoBehaviour>().Any(c => c.GetType().GetMethod(parts[1], Type.EmptyTypes) != null)) {
+			if (!Press(parts[0], parts[1])) {
 				return "no button " + line + "\n";
 			}
-			Press(parts[0], parts[1]);
 		} else {
 			return "unknown line: " + line + "\n";
 		}

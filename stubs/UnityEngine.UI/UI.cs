@@ -12,12 +12,7 @@ namespace UnityEngine.UI {
 
 		public Sprite sprite {
 			get => shown;
-			set {
-				if (shown != value) {
-					Debug.Log(name + " shows sprite " + value);
-				}
-				shown = value;
-			}
+			set => shown = Sprite.Swap(this, shown, value);
 		}
 	}
 

@@ -33,6 +33,13 @@ namespace UnityEngine {
 	}
 
 	public class Sprite : Object {
+		// What a sprite setter keeps, reporting a swap.
+		internal static Sprite Swap(Component owner, Sprite shown, Sprite value) {
+			if (shown != value) {
+				Debug.Log(owner.name + " shows sprite " + value);
+			}
+			return value;
+		}
 	}
 
 	public class Texture : Object {
@@ -83,12 +90,7 @@ namespace UnityEngine {
 
 		public Sprite sprite {
 			get => shown;
-			set {
-				if (shown != value) {
-					Debug.Log(name + " shows sprite " + value);
-				}
-				shown = value;
-			}
+			set => shown = Sprite.Swap(this, shown, value);
 		}
 	}
 
