@@ -60,6 +60,7 @@ public class AdsManager : MonoBehaviour {
 		// Closing the ad or leaving the app destroys it, resets both counters that gate the next
 		// interstitial, then loads a fresh one.
 		interstitial.AdClosed += (sender, e) => {
+			if (sender != interstitial) { return; }
 			interstitial.Destroy();
 			interstitial = null;
 			adsRequest = null;
@@ -69,6 +70,7 @@ public class AdsManager : MonoBehaviour {
 		};
 
 		interstitial.AdLeftApplication += (sender, e) => {
+			if (sender != interstitial) { return; }
 			interstitial.Destroy();
 			interstitial = null;
 			adsRequest = null;

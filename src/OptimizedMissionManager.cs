@@ -272,7 +272,7 @@ public class OptimizedMissionManager : MonoBehaviour {
         }
 
         if (state == "GameOver") {
-            wip = 0;
+            if (row == 1) { wip = 0; }
             StopChecking();
         }
 

@@ -92,6 +92,7 @@ public class ThemeManager : MonoBehaviour {
 	}
 
 	public void NextTheme(){
+		if (tryingTheme >= themeCount - 1) { return; }
 		tryingTheme++;
 		tryingCharacter = (tryingCharacter % 12) + tryingTheme * 12;
 		newScrollPos = new Vector2 ((float)tryingTheme / (float)(themeCount - 1), 1);
@@ -100,6 +101,7 @@ public class ThemeManager : MonoBehaviour {
 	}
 
 	public void PreviousTheme(){
+		if (tryingTheme <= 0) { return; }
 		tryingTheme--;
 		tryingCharacter = (tryingCharacter % 12) + tryingTheme * 12;
 		newScrollPos = new Vector2 ((float)tryingTheme / (float)(themeCount - 1), 1);
@@ -144,7 +146,7 @@ public class ThemeManager : MonoBehaviour {
 		characterTheme.sprite = characters [tryingCharacter].sprite;
 		characterSelectFX.localPosition = characters [tryingCharacter].GetComponent<RectTransform> ().localPosition;
 
-		characterSelectFX.gameObject.SetActive (true);
+		characterSelectFX.gameObject.SetActive (OptimizedMissionManager.currentMission >= conditionMissions[tryingTheme]);
 		selectAnim.SetTrigger ("Throb");
 	}
 

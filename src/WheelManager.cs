@@ -41,7 +41,7 @@ public class WheelManager : MonoBehaviour {
 	}
 
 	public void Init(){
-		transform.rotation = new Quaternion ();
+		transform.rotation = Quaternion.identity;
 		//Tamanho da Wheel
 		size = Random.Range (SceneManager.startSize, sceneManager.maxSize);
 

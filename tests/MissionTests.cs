@@ -60,14 +60,17 @@ public class MissionTests {
 		Assert.Equal(0, PlayerPrefs.GetInt("WIP"));
 	}
 
-	[Fact]
-	public void RowMissionFallsBackWhenAGameEndsWithoutIt() {
-		var scene = At(9, 1);
-		Assert.Equal("Score 10\n2 times in a row", scene.missionManager.missionDescriptionText.text);
+	// A game that ends without the goal: only a row mission falls back.
+	[Theory]
+	[InlineData(9, "Score 10\n2 times in a row", 0)]
+	[InlineData(23, "2 Perfects in a game\n2 times", 1)]
+	public void OnlyRowMissionsFallBackWhenAGameEndsWithoutIt(int mission, string description, int progress) {
+		var scene = At(mission, 1);
+		Assert.Equal(description, scene.missionManager.missionDescriptionText.text);
 		scene.Run("SceneManager.LoadSceneFromMenu");
 		scene.Run("wait 4");
-		Assert.Equal(0, PlayerPrefs.GetInt("WIP"));
-		Assert.Equal("0 / 2", scene.missionManager.missionWipMenuText.text);
+		Assert.Equal(progress, PlayerPrefs.GetInt("WIP"));
+		Assert.Equal(progress + " / 2", scene.missionManager.missionWipMenuText.text);
 	}
 
 	[Fact]

@@ -47,6 +47,15 @@ public class ThemeSoundTests {
 		}
 		Assert.Equal(GameScene.themes - 1, ThemeManager.tryingTheme);
 		Assert.Equal("Background2", scene.themeManager.bgMat.GetTexture("_MainTex").name);
+		// The arrow buttons, pressed again while the scroll still moves.
+		for (int i = 0; i < GameScene.themes + 1; i++) {
+			scene.Run("ThemeManager.PreviousTheme");
+		}
+		Assert.Equal(0, ThemeManager.tryingTheme);
+		for (int i = 0; i < GameScene.themes + 1; i++) {
+			scene.Run("ThemeManager.NextTheme");
+		}
+		Assert.Equal(GameScene.themes - 1, ThemeManager.tryingTheme);
 	}
 
 	[Fact]

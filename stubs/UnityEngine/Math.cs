@@ -49,7 +49,7 @@ namespace UnityEngine {
 		public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 		public static Quaternion identity => new Quaternion(0, 0, 0, 1);
 
-		// new Quaternion() is all zeros; the engine treats it as no rotation.
+		// A default (all-zero) rotation, as a new transform has here, reads as no rotation.
 		static Quaternion N(Quaternion q) => q.x == 0 && q.y == 0 && q.z == 0 && q.w == 0 ? identity : q;
 
 		public static Quaternion operator *(Quaternion a, Quaternion b) {
