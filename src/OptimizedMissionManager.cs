@@ -101,8 +101,8 @@ public class OptimizedMissionManager : MonoBehaviour {
 
     public void StartChecking() {
         if (!stopCheck) {
-            group = (int)Mathf.Floor((currentMission / 6)) % 2;
-            index = (int)Mathf.Floor((currentMission / 6));
+            group = (currentMission / 6) % 2;
+            index = currentMission / 6;
             order = (currentMission % 6);
             if (group == 0 && order == 0 || group == 1 && order == 3) { StartCoroutine(ScoreGreater(scoreGreaterValue[index], scoreGreaterRepeat[index], scoreGreaterRow[index])); }
             if (group == 0 && order == 1 || group == 1 && order == 2) { StartCoroutine(PSOnShot(psOnShotValue[index], psOnShotRepeat[index], psOnShotRow[index])); }
@@ -121,13 +121,12 @@ public class OptimizedMissionManager : MonoBehaviour {
 
     public void SetText() {
         if (currentMission < SceneManager.levelCount) {
-            group = (int)Mathf.Floor((currentMission / 6)) % 2;
+            group = (currentMission / 6) % 2;
             order = (currentMission % 6);
-            index = (int)Mathf.Floor((currentMission / 6));
-            Text idMenu = missionIDMenuText;
+            index = currentMission / 6;
             string label = "MISSION   " + (currentMission + 1);
             missionIDText.text = label;
-            idMenu.text = label;
+            missionIDMenuText.text = label;
             if (group == 0 && order == 0 || group == 1 && order == 3) {
                 missionWipText.text = wip.ToString() + " / " + scoreGreaterRepeat[index].ToString();
                 missionDescriptionText.text = "Score " + scoreGreaterValue[index].ToString();
@@ -173,18 +172,15 @@ public class OptimizedMissionManager : MonoBehaviour {
                 missionDescriptionMenuText.text = missionDescriptionText.text;
             }
         } else {
-            Text idMenu = missionIDMenuText;
             string label = "COMPLETED!";
             missionIDText.text = label;
-            idMenu.text = label;
-            Text wipMenu = missionWipMenuText;
+            missionIDMenuText.text = label;
             label = "N/A";
             missionWipText.text = label;
-            wipMenu.text = label;
-            Text descriptionMenu = missionDescriptionMenuText;
+            missionWipMenuText.text = label;
             label = "Missions are done!\nEnjoy hi-score chasing";
             missionDescriptionText.text = label;
-            descriptionMenu.text = label;
+            missionDescriptionMenuText.text = label;
         }
     }
     public bool CheckScore(int score) {

@@ -123,7 +123,6 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public const float Deg2Rad = (float)(Math.PI / 180);
-		public static float Floor(float f) => (float)Math.Floor(f);
 		public static int RoundToInt(float f) => (int)Math.Round(f);
 		public static float Clamp01(float f) => f < 0 ? 0 : f > 1 ? 1 : f;
 	}
