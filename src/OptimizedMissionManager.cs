@@ -8,7 +8,7 @@ public class OptimizedMissionManager : MonoBehaviour {
     public SceneManager sceneManager;
 
     public static int wip;
-    public static int wip_;
+    public static int wipInAGame;
     public static int currentMission;
     public static bool stopCheck, isChecked;
     public static string state;
@@ -62,7 +62,7 @@ public class OptimizedMissionManager : MonoBehaviour {
         state = "Start";
         stopCheck = false;
         isChecked = false;
-        wip_ = 0;
+        wipInAGame = 0;
         missionAccomplishedAnim.CrossFade(Animator.StringToHash("empty"),0f);
         SetText();
         Save();
@@ -256,8 +256,8 @@ public class OptimizedMissionManager : MonoBehaviour {
     IEnumerator PSInAGame(int value, int repeat, int row) {
         if (state == "Shot") { isChecked = false; }
         if (!isChecked && state == "Scored" && CheckPerfectShot(-1)) {
-            wip_++;
-            if (wip_ == value) {
+            wipInAGame++;
+            if (wipInAGame == value) {
                 wip++;
                 if (wip == repeat) {
                     MissionCompleted();
